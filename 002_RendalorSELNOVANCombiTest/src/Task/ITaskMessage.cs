@@ -1,0 +1,10 @@
+namespace Rendalor.SELNOVAN.CombiTest.Task
+{
+    public interface ITaskMessage
+    {
+        /// <summary>
+        /// Message text of a task.
+        /// </summary>
+        string Message { get; set; }
+    }
+}
