@@ -48,14 +48,14 @@ namespace AUXControlPlugIn {
         /// </summary>
         private void LoadExtensions( ) {
             try {
-                string commsPath = System.IO.Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AuxControl\\CommunicationTypes" );
+                string commsPath = System.IO.Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AuxControl", "CommunicationTypes" );
                 ExtensionDiscovery<IAUXComms>.Initialize( commsPath );
             } catch ( Exception ex ) {
                 throw new System.InvalidOperationException( "Could not add all communication types.", ex );
             }
 
             try {
-                string formattersPath = System.IO.Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AuxControl\\Formatters" );
+                string formattersPath = System.IO.Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AuxControl", "Formatters" );
                 ExtensionDiscovery<IReceivedDataFormatter>.Initialize( formattersPath );
             }
             catch ( Exception ex ) {
@@ -63,7 +63,7 @@ namespace AUXControlPlugIn {
             }
             
             try {
-                string verifiersPath = System.IO.Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AuxControl\\Verifiers" );
+                string verifiersPath = System.IO.Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "AuxControl", "Verifiers" );
                 ExtensionDiscovery<IReceivedDataVerifier>.Initialize( verifiersPath );
             }
             catch ( Exception ex ) {

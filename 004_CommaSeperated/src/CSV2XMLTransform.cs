@@ -86,8 +86,10 @@ namespace CommaSeperated
             XmlWriter xw = XmlWriter.Create(sw, xws);
             xslt.Transform(XmlReader.Create(new StringReader(xmlResult)), null, xw);
 
-            // The writer is not flushed or closed before this read, so output still held in its
-            // buffer is not included.
+            // The writer is flushed before this read, so output still held in its buffer is
+            // included.
+            xw.Flush();
+
             return sw.ToString();
         }
 

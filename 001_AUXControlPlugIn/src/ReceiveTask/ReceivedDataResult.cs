@@ -1,9 +1,12 @@
 namespace AUXControlPlugIn.ReceiveTask
 {
+    using System;
+
     /// <summary>
     /// Read-only after construction. The array is kept by reference, not copied. The constructor
     /// takes formatProvider before format.
     /// </summary>
+    [Serializable]
     public class ReceivedDataResult
     {
         private readonly string name;

@@ -4,7 +4,6 @@ using System.Xml.XPath;
 
 using Rendalor.SELNOVAN.CombiTest.PlugIn.Common;
 using Rendalor.SELNOVAN.CombiTest.PlugIn.Interfaces;
-using Rendalor.SELNOVAN.CombiTest.PlugIn.Exceptions;
 using Rendalor.SELNOVAN.CombiTest.Task;
 
 using AUXControlPlugIn.AUXControl;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Rendalor.SELNOVAN.CombiTest.Diagnostics;
 using Rendalor.SELNOVAN.CombiTest.PlugIn.Interfaces;
 using Rendalor.SELNOVAN.CombiTest.Task;
-using Rendalor.SELNOVAN.CombiTest.PlugIn.Exceptions;
 
 using AUXControlPlugIn.AUXControl;
 

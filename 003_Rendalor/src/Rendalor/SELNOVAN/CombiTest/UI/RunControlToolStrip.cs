@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Globalization;
 using System.Threading;
 using System.Windows.Forms;
-using Rendalor.SELNOVAN.Common.Util;
 using Rendalor.SELNOVAN.CombiTest.TestPlan;
 
 namespace Rendalor.SELNOVAN.CombiTest.UI

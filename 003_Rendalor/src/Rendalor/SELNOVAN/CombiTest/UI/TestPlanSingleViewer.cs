@@ -58,7 +58,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             {
                 // Send blocks the caller until the UI thread has applied the value. The getter
                 // reads the tree directly without marshalling.
-                userInterfaceContext.Send((e) => (testPlanTree.Enabled = value), null);
+                userInterfaceContext.Send((e) => testPlanTree.Enabled = value, null);
             }
         }
 

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Rendalor.SELNOVAN.Common.Util;
 
 namespace Rendalor.SELNOVAN.CombiTest.UI.UserMsgs
 {
