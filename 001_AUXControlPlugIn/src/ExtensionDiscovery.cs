@@ -21,7 +21,9 @@ namespace AUXControlPlugIn
         private static ExtensionDiscovery<TExtension> instance;
 
         /// <summary>
-        /// Each call replaces the previous instance and scans the folder again.
+        /// Each call replaces the previous instance and scans the folder again; the new instance
+        /// is published only once its extensions are found, so GetInstance never returns one
+        /// whose Extensions is still null.
         /// </summary>
         public static void Initialize(string folderName)
         {
@@ -30,8 +32,9 @@ namespace AUXControlPlugIn
                 throw new ArgumentException(string.Format("The folder '{0}' does not exist.", Path.GetFullPath(folderName)));
             }
 
-            instance = new ExtensionDiscovery<TExtension>();
-            instance.FindExtensions(folderName);
+            var discovery = new ExtensionDiscovery<TExtension>();
+            discovery.FindExtensions(folderName);
+            instance = discovery;
         }
 
         public static ExtensionDiscovery<TExtension> GetInstance()

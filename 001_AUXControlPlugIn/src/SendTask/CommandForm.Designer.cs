@@ -32,14 +32,14 @@ namespace AUXControlPlugIn.SendTask
 
             // commandTextBox
             this.commandTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            this.commandTextBox.Location = new Point(75, 12);
+            this.commandTextBox.Location = new Point(80, 12);
             this.commandTextBox.Name = "commandTextBox";
-            this.commandTextBox.Size = new Size(222, 21);
+            this.commandTextBox.Size = new Size(217, 21);
             this.commandTextBox.TabIndex = 1;
 
             // terminatorCheckBox
             this.terminatorCheckBox.AutoSize = true;
-            this.terminatorCheckBox.Location = new Point(75, 39);
+            this.terminatorCheckBox.Location = new Point(80, 39);
             this.terminatorCheckBox.Name = "terminatorCheckBox";
             this.terminatorCheckBox.TabIndex = 2;
             this.terminatorCheckBox.Text = "Append terminator (\\n)";

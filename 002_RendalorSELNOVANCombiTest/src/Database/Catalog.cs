@@ -197,6 +197,18 @@ namespace Rendalor.SELNOVAN.CombiTest.Database
     /// </summary>
     public interface IReportDatabase
     {
+        string FileName { get; }
+        string Name { get; }
+        void Store(TestPlan.Report item);
+        /// <summary>
+        /// The stored report of that name, or null.
+        /// </summary>
+        TestPlan.Report Item(string name);
+        void Delete(string name);
+        /// <summary>
+        /// Keyed by report name.
+        /// </summary>
+        Dictionary<string, TestPlan.ReportProperties> ListItems();
     }
 
     public class ReportQuery

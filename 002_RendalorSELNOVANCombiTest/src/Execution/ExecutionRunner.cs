@@ -25,7 +25,7 @@ namespace Rendalor.SELNOVAN.CombiTest.Execution
         private readonly RunSettings settings;
         private readonly TaskFactory task;
         private readonly object configuration;
-        private IExecute executeObject;
+        private volatile IExecute executeObject;
         private IDiagnostics diagnostics;
         private IProgress progress;
         private volatile bool abortRequested;
@@ -147,10 +147,13 @@ namespace Rendalor.SELNOVAN.CombiTest.Execution
                     {
                         Initialize(task.CreateInitializeObject());
                     }
-                    if (task.CanExecute && !abortRequested)
+                    if (task.CanExecute && !abortRequested && !stopRequested)
                     {
-                        executeObject = task.CreateExecuteObject();
-                        if (executeObject != null && !executeObject.Execute(configRefId))
+                        IExecute execute = task.CreateExecuteObject();
+                        executeObject = execute;
+                        // A stop or abort that came before the execute object existed could not
+                        // reach the task: the step is then not started at all.
+                        if (execute != null && !abortRequested && !stopRequested && !execute.Execute(configRefId))
                         {
                             OnInfoUpdated(new InfoBlock(StatusType.Failed, 100, "Step failed"));
                         }
@@ -159,9 +162,10 @@ namespace Rendalor.SELNOVAN.CombiTest.Execution
             }
             catch (Exception ex)
             {
+                // The node takes the Error status and the run controller may abort; the runner
+                // still ends with one of the events below, so the sequence does not hang.
                 OnInfoUpdated(new InfoBlock(StatusType.Error, 100, ex.Message));
                 Raise(TaskError, new ErrorEventArgs(ex));
-                return;
             }
 
             if (abortRequested)
@@ -191,7 +195,10 @@ namespace Rendalor.SELNOVAN.CombiTest.Execution
                     return;
                 }
             }
-            initialize.Initialize(settings);
+            if (!initialize.Initialize(settings))
+            {
+                throw new InvalidOperationException("The task could not be initialized.");
+            }
             lock (initialized)
             {
                 if (!initialized.Contains(initialize))

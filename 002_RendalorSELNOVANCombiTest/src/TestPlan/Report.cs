@@ -67,7 +67,8 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
         }
 
         /// <summary>
-        /// Fail when any result failed, else Pass when any passed, else the best that is there.
+        /// The most severe result: Fail over Warning over Pass over Information; NotExecuted when
+        /// there is none.
         /// </summary>
         public ResultType Result
         {

@@ -8,7 +8,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI.UserMsgs
     /// its title hash.
     /// </summary>
     [Serializable]
-    public class UserMessage
+    public class UserMessage : IUserMessage
     {
         /// <summary>
         /// Set only through the Title setter, so it stays zero until a title is assigned; the
@@ -68,6 +68,17 @@ namespace Rendalor.SELNOVAN.CombiTest.UI.UserMsgs
             set
             {
                 text = value;
+            }
+        }
+
+        /// <summary>
+        /// The body shown to the user is the Text.
+        /// </summary>
+        string IUserMessage.Message
+        {
+            get
+            {
+                return text;
             }
         }
 
