@@ -371,11 +371,11 @@ namespace Rendalor.SELNOVAN.CombiTest.TestNode
             ResetFlags();
             CreateNewTaskExecution();
             iterator = testNode.TestNodes.GetEnumerator();
+            // Status is set before Execute, so a task that finishes before Execute returns still
+            // finds the node Running and completes it.
+            Status = StatusType.Running;
             // Execute the task
             currentTaskExecution.Execute(testNode.ConfigRefId, this.loopCounter);
-            // Status is set after Execute returns, so a task that finishes within Execute sees a
-            // status other than Running.
-            Status = StatusType.Running;
         }
 
         private void LogError(Exception e)

@@ -31,7 +31,6 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             };
             plugInsListView = new ListView
             {
-                Name = "plugInsListView",
                 Location = new Point(12, 36),
                 Size = new Size(560, 184),
                 View = View.Details,
@@ -60,6 +59,9 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
                 item.SubItems.Add(plugInInfo.Information);
                 plugInsListView.Items.Add(item);
             }
+
+            // The information is often longer than the dialog is wide; the list scrolls to it.
+            plugInsListView.AutoResizeColumn(3, ColumnHeaderAutoResizeStyle.ColumnContent);
 
             ShowDialog();
         }

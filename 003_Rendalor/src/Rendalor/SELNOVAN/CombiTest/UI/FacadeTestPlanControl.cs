@@ -65,6 +65,10 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         /// </summary>
         public event EventHandler UpdateCatalogFile;
 
+        /// <summary>
+        /// The run events of the interface: the main window runs its plans itself and nothing
+        /// listens to these, so they are not raised.
+        /// </summary>
         public event EventHandler StartedRunningTestPlan;
         public event EventHandler TestPlanStoppedRunning;
         public event EventHandler FinishedRunningTestPlan;
@@ -105,7 +109,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         {
             if (this.AskToSaveChangedTestPlan())
             {
-                this.mainForm.SetTestPlan(new Plan("Test Plan"));
+                this.ShowTestPlan(new Plan("Test Plan"));
             }
         }
 
@@ -318,8 +322,17 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             }
 
             this.namedTestPlan = plan;
-            this.mainForm.SetTestPlan(plan);
+            this.ShowTestPlan(plan);
             return true;
+        }
+
+        /// <summary>
+        /// Shows another plan, without the progress of the last run of the one before.
+        /// </summary>
+        private void ShowTestPlan(Plan plan)
+        {
+            this.mainForm.SetTestPlan(plan);
+            this.mainForm.testPlanViewer.ClearProgress();
         }
 
         /// <summary>

@@ -26,10 +26,10 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             ShowInTaskbar = false;
             ClientSize = new Size(384, 236);
 
-            nameTextBox = new TextBox { Location = new Point(90, 12), Size = new Size(282, 20), ReadOnly = true };
-            createdTextBox = new TextBox { Location = new Point(90, 38), Size = new Size(282, 20), ReadOnly = true };
-            authorTextBox = new TextBox { Name = "authorTextBox", Location = new Point(90, 64), Size = new Size(282, 20) };
-            descriptionTextBox = new TextBox { Name = "descriptionTextBox", Location = new Point(90, 90), Size = new Size(282, 104), Multiline = true, ScrollBars = ScrollBars.Vertical };
+            nameTextBox = new TextBox { Location = new Point(90, 12), Size = new Size(282, 20), ReadOnly = true, TabStop = false };
+            createdTextBox = new TextBox { Location = new Point(90, 38), Size = new Size(282, 20), ReadOnly = true, TabStop = false };
+            authorTextBox = new TextBox { Location = new Point(90, 64), Size = new Size(282, 20) };
+            descriptionTextBox = new TextBox { Location = new Point(90, 90), Size = new Size(282, 104), Multiline = true, ScrollBars = ScrollBars.Vertical };
             Button okButton = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(216, 203), Size = new Size(75, 23) };
             Button cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(297, 203), Size = new Size(75, 23) };
 
