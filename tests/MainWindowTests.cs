@@ -63,6 +63,8 @@ namespace CombiTest.Tests
         {
             WithMainForm(form =>
             {
+                var messages = new Messages();
+                form.userInteraction = messages;
                 form.AddToTestPlan(form.instruments[0].Capabilities["Communication"].Capabilities["Send"]);
                 Node aux = form.TestPlan.TestNodes[0];
                 ((AUXControlConfig)aux.Configuration).XmlSettings = device.EthernetSettings;
@@ -70,6 +72,7 @@ namespace CombiTest.Tests
 
                 Click(form.runControlToolStrip, () => form.runControlToolStrip.Items[0].Enabled);
 
+                Assert.Null(messages.Shown);
                 Assert.Equal(StatusType.Complete, form.runController.Status);
             });
         }

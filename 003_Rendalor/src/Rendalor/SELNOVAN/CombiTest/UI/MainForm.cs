@@ -38,7 +38,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         private TextBoxTaskDiagnosticsDisplay diagnosticsDisplay;
         private SynchronizationContext userInterfaceContext;
         /// <summary>
-        /// The runner of the current run and the report of its current pass.
+        /// The runner of the current run (null between runs) and the report of its current pass.
         /// </summary>
         private ITestPlanRunner runner;
         private Report report;
@@ -237,6 +237,13 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         /// <param name="selectedNode">The node of the branch, or null for the whole plan</param>
         private void RunTestPlan(Node selectedNode)
         {
+            // The controller refuses only a running plan, not a paused one.
+            if (this.runner != null)
+            {
+                this.ShowMessage("Run Test Plan", "The test plan is already running. Stop or abort it first.", MessageBoxIcon.Warning);
+                return;
+            }
+
             this.testPlanViewer.RedrawTestPlan();
             this.testPlanViewer.ClearProgress();
             this.diagnosticsDisplay.ClearText();
@@ -351,6 +358,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             finishedRunner.TaskInfoUpdated -= this.Runner_TaskInfoUpdated;
             finishedRunner.TaskDiagnosticsUpdated -= this.Runner_TaskDiagnosticsUpdated;
             finishedRunner.TestNodeError -= this.Runner_TestNodeError;
+            this.runner = null;
 
             this.runController.FinalizeTestPlan();
             this.SetRunning(false);

@@ -70,7 +70,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             // Aliased severities share a value, so each value is listed once.
             this.diagFilterLevelComboBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(160, 12), Size = new Size(150, 21) };
             this.diagFilterLevelComboBox.Items.AddRange(System.Enum.GetValues(typeof(Severity)).Cast<object>().Distinct().ToArray());
-            this.abortOnFailureCheckBox = new CheckBox { Text = "Abort on failure (stop looping when a pass fails)", Location = new Point(12, 45), Size = new Size(300, 20) };
+            this.abortOnFailureCheckBox = new CheckBox { Text = "Abort on failure", Location = new Point(12, 45), Size = new Size(300, 20) };
             Button okButton = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(154, 80), Size = new Size(75, 23) };
             Button cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(235, 80), Size = new Size(75, 23) };
 

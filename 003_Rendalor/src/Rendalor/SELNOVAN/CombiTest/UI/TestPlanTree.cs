@@ -1303,7 +1303,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
                             }
                             else
                             {
-                                draggedTreeNode = CreateTreeFromTestNode(this.draggedTestNode);
+                                draggedTreeNode = CreateTreeFromTestNode(newTestNode);
                             }
                         }
 
