@@ -147,7 +147,7 @@ namespace Rendalor.SELNOVAN.CombiTest.Execution
                     {
                         Initialize(task.CreateInitializeObject());
                     }
-                    if (task.CanExecute && !abortRequested && !stopRequested)
+                    if (task.CanExecute)
                     {
                         IExecute execute = task.CreateExecuteObject();
                         executeObject = execute;
