@@ -8,9 +8,11 @@ using AUXControlPlugIn;
 using AUXControlPlugIn.AUXControl;
 using AUXControlPlugIn.SendTask;
 using Rendalor.SELNOVAN.CombiTest;
+using Rendalor.SELNOVAN.CombiTest.Database;
 using Rendalor.SELNOVAN.CombiTest.PlugIn.Common;
 using Rendalor.SELNOVAN.CombiTest.Task;
 using Rendalor.SELNOVAN.CombiTest.TestNode;
+using Rendalor.SELNOVAN.CombiTest.TestPlan;
 using Rendalor.SELNOVAN.CombiTest.UI;
 using Xunit;
 
@@ -74,6 +76,28 @@ namespace CombiTest.Tests
 
                 Assert.Null(messages.Shown);
                 Assert.Equal(StatusType.Complete, form.runController.Status);
+            });
+        }
+
+        [Fact]
+        public void LoopOfThreeStoresEachPassInItsOwnReport()
+        {
+            WithMainForm(form =>
+            {
+                var messages = new Messages();
+                form.userInteraction = messages;
+                form.AddToTestPlan(form.instruments[0].Capabilities["Communication"].Capabilities["Send"]);
+                ((AUXControlConfig)form.TestPlan.TestNodes[0].Configuration).XmlSettings = device.EthernetSettings;
+                form.runController.LoopConfiguration = new LoopSettings(LoopMode.Count, 3);
+                Func<int> storedReports = () => ReportDatabase.Create(form.facadeTestPlanControl.ReportDatabaseFileName,
+                    form.instruments[0].ObjectTypes()).ListItems().Count;
+                int before = storedReports();
+
+                Click(form.runControlToolStrip, () => form.runControlToolStrip.Items[0].Enabled);
+
+                Assert.Null(messages.Shown);
+                Assert.Equal(3, form.runController.LoopCounter);
+                Assert.Equal(before + 3, storedReports());
             });
         }
 

@@ -315,31 +315,32 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             this.userInterfaceContext.Post(state => this.ShowMessage("Test Plan Error", text, MessageBoxIcon.Error), null);
         }
 
+        /// <summary>
+        /// The counter goes past 1 only when the controller starts another pass of a loop, just
+        /// before it runs it: that pass gets a new report.
+        /// </summary>
         private void RunController_LoopCounterChanged(object sender, EventArgs e)
         {
+            if (this.runController.LoopCounter > 1)
+            {
+                this.report = new Report(this.TestPlan);
+                this.runController.SetReport(this.report);
+            }
+
             this.testPlanViewer.UpdateLoopCounter(this.runController.LoopConfiguration, this.runController.LoopCounter);
         }
 
         /// <summary>
         /// Closes the report of the pass that ended. The runner takes its result from the report it
-        /// is given, which the controller checks for abort on failure, so the pass's report is
-        /// given back and a new one is given only when another pass follows.
+        /// is given, which the controller then checks for abort on failure, so the pass's report is
+        /// given back to it.
         /// </summary>
         private void RunController_TestPlanComplete(object sender, EventArgs e)
         {
-            StatusType status = this.runController.Status;
             Report passReport = this.report;
-            passReport.Close(status);
+            passReport.Close(this.runController.Status);
             this.runController.SetReport(passReport);
             this.userInterfaceContext.Send(state => this.OnTestPlanPassComplete(passReport), null);
-
-            bool failed = this.TestPlan.RunSettings.AbortOnFailure && passReport.Result == ResultType.Failed;
-            if (status == StatusType.Complete && this.runController.LoopConfiguration.Looping &&
-                !this.runController.StopRequestedByUser && !this.runController.LoopComplete && !failed)
-            {
-                this.report = new Report(this.TestPlan);
-                this.runController.SetReport(this.report);
-            }
         }
 
         /// <summary>
