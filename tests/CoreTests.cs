@@ -316,6 +316,17 @@ namespace CombiTest.Tests
             Assert.NotSame(original.TestNodes[0], copy.TestNodes[0]);
             Assert.Equal(original.Configuration, copy.Configuration);
         }
+
+        [Fact]
+        public void LockedPlanRefusesToDuplicate()
+        {
+            Node original = plan.AddStep("original");
+            plan.Lock("secret");
+
+            Assert.False(original.Duplicatable);
+            Assert.Null(plan.DuplicateTestNode(original));
+            Assert.Single(plan.TestNodes);
+        }
     }
 
     public class CatalogTests : IDisposable
@@ -350,6 +361,20 @@ namespace CombiTest.Tests
             Open().Delete("stored");
             Assert.Empty(Open().ListItems());
             Assert.Null(Open().Item("stored"));
+        }
+
+        [Fact]
+        public void PropertiesEditedAfterStoringStayOutOfTheCatalogUntilStoredAgain()
+        {
+            var plan = new Plan("stored");
+            Catalog catalog = Open();
+            catalog.Store(plan);
+
+            plan.Properties.Author = "unsaved";
+            catalog.Store(new Plan("other"));
+
+            Assert.NotEqual("unsaved", catalog.ListItems()["stored"].Author);
+            Assert.NotEqual("unsaved", Open().ListItems()["stored"].Author);
         }
 
         [Fact]

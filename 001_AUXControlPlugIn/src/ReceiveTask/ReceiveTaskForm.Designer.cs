@@ -226,7 +226,7 @@ namespace AUXControlPlugIn.ReceiveTask
             this.verifyCheckBox.UseVisualStyleBackColor = true;
             this.verifyCheckBox.CheckedChanged += new EventHandler(this.checkBox_CheckedChanged);
             this.abortCheckBox.AutoSize = true;
-            this.abortCheckBox.Location = new Point(220, 20);
+            this.abortCheckBox.Location = new Point(240, 20);
             this.abortCheckBox.Name = "abortCheckBox";
             this.abortCheckBox.TabIndex = 1;
             this.abortCheckBox.Text = "Abort test plan if verification fails";

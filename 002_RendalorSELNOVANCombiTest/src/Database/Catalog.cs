@@ -79,7 +79,7 @@ namespace Rendalor.SELNOVAN.CombiTest.Database
         public virtual void Store(TObject item)
         {
             StoreObject(item.Name, item);
-            properties[item.Name] = item.Properties;
+            properties[item.Name] = Item(item.Name).Properties;
             Save();
         }
 

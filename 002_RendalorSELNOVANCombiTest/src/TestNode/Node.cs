@@ -103,7 +103,7 @@ namespace Rendalor.SELNOVAN.CombiTest.TestNode
 
         public bool Duplicatable
         {
-            get { return !this.SingleInstanceOnly && !this.Locked; }
+            get { return !this.SingleInstanceOnly && !this.Locked && !this.Matriarch.Locked; }
         }
 
         public bool Validated

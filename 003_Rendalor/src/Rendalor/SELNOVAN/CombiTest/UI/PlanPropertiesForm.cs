@@ -57,6 +57,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             createdTextBox.Text = properties.Created.ToString(CultureInfo.CurrentCulture);
             authorTextBox.Text = properties.Author;
             descriptionTextBox.Text = properties.Description;
+            ActiveControl = authorTextBox;
 
             if (ShowDialog() != DialogResult.OK)
             {

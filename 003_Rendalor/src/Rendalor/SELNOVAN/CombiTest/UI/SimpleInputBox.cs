@@ -62,6 +62,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             messageLabel.Text = message;
             answerTextBox.Text = defaultAnswer ?? string.Empty;
             answerTextBox.SelectAll();
+            ActiveControl = answerTextBox;
 
             DialogResult result = ShowDialog();
             UserText = (result == DialogResult.OK) ? answerTextBox.Text : string.Empty;
