@@ -78,7 +78,7 @@ namespace Rendalor.SELNOVAN.CombiTest.Database
 
         public virtual void Store(TObject item)
         {
-            StoreObject(item.Name, item);
+            Serialize(item.Name, item);
             properties[item.Name] = Item(item.Name).Properties;
             Save();
         }
@@ -128,11 +128,7 @@ namespace Rendalor.SELNOVAN.CombiTest.Database
 
         public void StoreObject(string name, object item)
         {
-            using (var stream = new MemoryStream())
-            {
-                CreateFormatter().Serialize(stream, item);
-                items[name] = stream.ToArray();
-            }
+            Serialize(name, item);
             Save();
         }
 
@@ -144,6 +140,15 @@ namespace Rendalor.SELNOVAN.CombiTest.Database
         }
 
         #endregion
+
+        private void Serialize(string name, object item)
+        {
+            using (var stream = new MemoryStream())
+            {
+                CreateFormatter().Serialize(stream, item);
+                items[name] = stream.ToArray();
+            }
+        }
 
         private void Save()
         {
