@@ -183,7 +183,7 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
         /// </summary>
         public Node DuplicateTestNode(Node node)
         {
-            if (node == null || node.Parent == null || !node.Duplicatable || this.Locked)
+            if (node == null || node.Parent == null || !node.Duplicatable)
             {
                 return null;
             }
