@@ -81,7 +81,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             }
             catch (Exception ex)
             {
-                this.ShowMessage("New Report Database", ex.Message, MessageBoxIcon.Error);
+                this.mainForm.ShowMessage("New Report Database", ex.Message, MessageBoxIcon.Error);
                 return;
             }
 
@@ -125,7 +125,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             }
             catch (Exception ex)
             {
-                this.ShowMessage("Save Report Database As", ex.Message, MessageBoxIcon.Error);
+                this.mainForm.ShowMessage("Save Report Database As", ex.Message, MessageBoxIcon.Error);
                 return;
             }
 
@@ -158,7 +158,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             }
             catch (Exception ex)
             {
-                this.ShowMessage("Store Report", string.Format(CultureInfo.CurrentCulture, "The report could not be stored in '{0}': {1}",
+                this.mainForm.ShowMessage("Store Report", string.Format(CultureInfo.CurrentCulture, "The report could not be stored in '{0}': {1}",
                     this.reportDatabaseFileName, ex.Message), MessageBoxIcon.Error);
             }
         }
@@ -177,7 +177,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
 
             if (report == null)
             {
-                this.ShowMessage("View Latest Report", "There is no report yet.", MessageBoxIcon.Information);
+                this.mainForm.ShowMessage("View Latest Report", "There is no report yet.", MessageBoxIcon.Information);
                 return;
             }
 
@@ -198,7 +198,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             }
             catch (Exception ex)
             {
-                this.ShowMessage("Reports", string.Format(CultureInfo.CurrentCulture, "The report folder '{0}' could not be made: {1}",
+                this.mainForm.ShowMessage("Reports", string.Format(CultureInfo.CurrentCulture, "The report folder '{0}' could not be made: {1}",
                     this.reportOptions.ReportFolder, ex.Message), MessageBoxIcon.Warning);
             }
 
@@ -232,7 +232,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             }
             catch (Exception ex)
             {
-                this.ShowMessage("Open Report Database", string.Format(CultureInfo.CurrentCulture, "The report database '{0}' could not be opened: {1}", fileName, ex.Message), MessageBoxIcon.Error);
+                this.mainForm.ShowMessage("Open Report Database", string.Format(CultureInfo.CurrentCulture, "The report database '{0}' could not be opened: {1}", fileName, ex.Message), MessageBoxIcon.Error);
                 return;
             }
 

@@ -134,7 +134,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             Plan plan = this.mainForm.TestPlan;
             if (plan.Locked)
             {
-                this.ShowMessage("Clear Test Plan", "The test plan is locked.", MessageBoxIcon.Warning);
+                this.mainForm.ShowMessage("Clear Test Plan", "The test plan is locked.", MessageBoxIcon.Warning);
                 return;
             }
 
@@ -191,7 +191,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             }
             catch (Exception ex)
             {
-                this.ShowMessage("New Test Plan Catalog", ex.Message, MessageBoxIcon.Error);
+                this.mainForm.ShowMessage("New Test Plan Catalog", ex.Message, MessageBoxIcon.Error);
                 return;
             }
 
@@ -235,7 +235,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         {
             if (!File.Exists(fileName))
             {
-                this.ShowMessage("Open Test Plan Catalog", string.Format(CultureInfo.CurrentCulture, "The catalog file '{0}' does not exist.", fileName), MessageBoxIcon.Warning);
+                this.mainForm.ShowMessage("Open Test Plan Catalog", string.Format(CultureInfo.CurrentCulture, "The catalog file '{0}' does not exist.", fileName), MessageBoxIcon.Warning);
                 return false;
             }
 
@@ -302,7 +302,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             }
             catch (Exception ex)
             {
-                this.ShowMessage("Save Test Plan", string.Format(CultureInfo.CurrentCulture, "The test plan '{0}' could not be saved: {1}", plan.Name, ex.Message), MessageBoxIcon.Error);
+                this.mainForm.ShowMessage("Save Test Plan", string.Format(CultureInfo.CurrentCulture, "The test plan '{0}' could not be saved: {1}", plan.Name, ex.Message), MessageBoxIcon.Error);
                 return false;
             }
 
@@ -369,7 +369,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             }
             catch (Exception ex)
             {
-                this.ShowMessage("Open Test Plan Catalog", string.Format(CultureInfo.CurrentCulture, "The catalog file '{0}' could not be opened: {1}", fileName, ex.Message), MessageBoxIcon.Error);
+                this.mainForm.ShowMessage("Open Test Plan Catalog", string.Format(CultureInfo.CurrentCulture, "The catalog file '{0}' could not be opened: {1}", fileName, ex.Message), MessageBoxIcon.Error);
                 return false;
             }
 
@@ -423,11 +423,6 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         private UserMessage CreateQuestion(string title, string text)
         {
             return new UserMessage { Title = title, Text = text, Icon = MessageBoxIcon.Question };
-        }
-
-        private void ShowMessage(string title, string text, MessageBoxIcon icon)
-        {
-            this.mainForm.userInteraction.DisplayMessage(new UserMessage { Title = title, Text = text, Icon = icon });
         }
 
         #endregion

@@ -285,7 +285,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             this.techCapabilityTree.Enabled = !running;
         }
 
-        private void ShowMessage(string title, string text, MessageBoxIcon icon)
+        internal void ShowMessage(string title, string text, MessageBoxIcon icon)
         {
             this.userInteraction.DisplayMessage(new UserMessage { Title = title, Text = text, Icon = icon });
         }
