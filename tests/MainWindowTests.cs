@@ -15,6 +15,7 @@ using Rendalor.SELNOVAN.CombiTest.TestNode;
 using Rendalor.SELNOVAN.CombiTest.TestPlan;
 using Rendalor.SELNOVAN.CombiTest.UI;
 using Xunit;
+using DelayConfig = AUXControlPlugIn.WaitForDelay.Config;
 
 namespace CombiTest.Tests
 {
@@ -102,6 +103,27 @@ namespace CombiTest.Tests
         }
 
         [Fact]
+        public void PlanAbortedByTheAbortButtonCanStillBeStored()
+        {
+            WithMainForm(form =>
+            {
+                form.userInteraction = new Messages();
+                form.AddToTestPlan(form.instruments[0].Capabilities["Communication"].Capabilities["Send"]);
+                form.AddToTestPlan(form.instruments[0].Capabilities["Control"].Capabilities["Wait for Time Delay"]);
+                ((AUXControlConfig)form.TestPlan.TestNodes[0].Configuration).XmlSettings = device.EthernetSettings;
+                Node wait = form.TestPlan.TestNodes[0].TestNodes.Single(n => n.Name == "Control").TestNodes[0];
+                ((DelayConfig)wait.Configuration).delayTimeSpan = TimeSpan.FromSeconds(20);
+
+                Click(form.runControlToolStrip, () => wait.Task.CreateProgressObject().Progress > 0);
+                Click(form.runControlToolStrip, () => form.runControlToolStrip.Items[0].Enabled, 3);
+
+                string file = Path.GetTempFileName();
+                Catalog.Create(file, form.instruments[0].ObjectTypes()).Store(form.TestPlan);
+                File.Delete(file);
+            });
+        }
+
+        [Fact]
         public void PlayOnAnEmptyPlanShowsTheRefusal()
         {
             WithMainForm(form =>
@@ -121,11 +143,12 @@ namespace CombiTest.Tests
         }
 
         /// <summary>
-        /// Presses Play and keeps the window's messages flowing until the condition holds.
+        /// Presses Play (or the given button) and keeps the window's messages flowing until the
+        /// condition holds.
         /// </summary>
-        private static void Click(RunControlToolStrip strip, Func<bool> done)
+        private static void Click(RunControlToolStrip strip, Func<bool> done, int button = 0)
         {
-            strip.Items[0].PerformClick();
+            strip.Items[button].PerformClick();
             DateTime end = DateTime.Now.AddSeconds(20);
             do
             {

@@ -120,6 +120,17 @@ namespace CombiTest.Tests
             Assert.InRange(elapsed.TotalMilliseconds, 600, 3000);
         }
 
+        [Fact]
+        public void WaitForTimeDelayOfNoTimeReportsProgressFromZeroToHundred()
+        {
+            Wait(Control(), 0);
+
+            RunResult run = Run();
+
+            Assert.NotEmpty(run.Progress);
+            Assert.All(run.Progress, p => Assert.InRange(p, 0, 100));
+        }
+
         [Theory]
         [InlineData("*OPC", "Service Request received, continuing...")]
         [InlineData("*CLS", "Service Request was not received.")]
@@ -238,6 +249,7 @@ namespace CombiTest.Tests
             public TimeSpan Elapsed;
             public readonly List<string> Messages = new List<string>();
             public readonly List<Exception> Errors = new List<Exception>();
+            public readonly List<int> Progress = new List<int>();
             public readonly ManualResetEvent Aborted = new ManualResetEvent(false);
         }
 
@@ -249,6 +261,7 @@ namespace CombiTest.Tests
             var runner = controller.CreateRunner(null, result.Report);
             runner.TaskDiagnosticsUpdated += (s, e) => { lock (result.Messages) result.Messages.Add(e.DiagnosticsMessage.Message); };
             runner.TestNodeError += (s, e) => { lock (result.Errors) result.Errors.Add(e.Exception); };
+            runner.TaskInfoUpdated += (s, e) => { lock (result.Progress) result.Progress.Add(e.TaskInfoBlock.Progress); };
             runner.Aborted += (s, e) => result.Aborted.Set();
             var watch = Stopwatch.StartNew();
             runner.Run(1);

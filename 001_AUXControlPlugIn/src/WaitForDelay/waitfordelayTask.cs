@@ -109,9 +109,9 @@ namespace AUXControlPlugIn.WaitForDelay
                     stopWatch.Start();
                 }
 
-                // Elapsed share of the delay; after 1.5 s of a 6 s delay this gives 25. It is not
-                // clamped and can pass 100 on the last pass.
-                int p = (int)(100.0 * stopWatch.Elapsed.TotalSeconds / totalSeconds);
+                // Elapsed share of the delay; after 1.5 s of a 6 s delay this gives 25. It is
+                // clamped to 100, which the last pass and a zero delay give.
+                int p = (totalSeconds > 0) ? (int)Math.Min(100.0, 100.0 * stopWatch.Elapsed.TotalSeconds / totalSeconds) : 100;
                 // Raises ProgressUpdated only when the whole percentage changes, not on every 10
                 // ms pass.
                 if (p != Progress)

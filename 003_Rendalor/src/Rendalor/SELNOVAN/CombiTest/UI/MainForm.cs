@@ -362,6 +362,9 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             this.runner = null;
 
             this.runController.FinalizeTestPlan();
+            // However the run ended, its runners let go of the plan's tasks, so the plan can be
+            // saved; the run controller keeps this runner and disposes it again itself.
+            finishedRunner.Dispose();
             this.SetRunning(false);
             this.testPlanViewer.UpdateProgress(new InfoBlock(lastReport.Status, 100,
                 string.Format(CultureInfo.CurrentCulture, "Test plan {0}, result: {1}", lastReport.Status, lastReport.Result)));
