@@ -155,9 +155,37 @@ namespace CombiTest.Tests
         }
 
         [Fact]
+        public void PauseOnARunAgainHoldsTheNodesOwnStepAndResumeGoesOnToItsChild()
+        {
+            Node parent = plan.AddStep("parent", block: true);
+            Node child = parent.AddStep("child");
+            var runner = new NodeExecution(parent, new Report(plan));
+            var done = new AutoResetEvent(false);
+            runner.Finished += (s, e) => done.Set();
+            parent.TaskOf().Release.Set();
+            runner.Run(1);
+            Assert.True(done.WaitOne(PlanBuilder.Timeout));
+            parent.TaskOf().Release.Reset();
+            parent.TaskOf().Started.Reset();
+
+            runner.Run(2);
+            Assert.True(parent.TaskOf().Started.WaitOne(PlanBuilder.Timeout));
+            Assert.True(runner.Pause());
+            parent.TaskOf().Release.Set();
+            Thread.Sleep(300);
+            Assert.Equal(1, child.TaskOf().Count("Execute"));
+            runner.Resume();
+
+            Assert.True(done.WaitOne(PlanBuilder.Timeout));
+            Assert.Equal(1, parent.TaskOf().Count("Pause"));
+            Assert.Equal(2, child.TaskOf().Count("Execute"));
+        }
+
+        [Fact]
         public void StopLoopEndsAContinuousLoopAfterTheCurrentPass()
         {
             Node step = plan.AddStep("step");
+            controller.StopLoop();
             controller.LoopConfiguration = new LoopSettings(LoopMode.Continuous, 0);
             var passed = PlanBuilder.Signal(h => controller.TestPlanComplete += h);
             Start();
@@ -194,16 +222,21 @@ namespace CombiTest.Tests
         }
 
         [Fact]
-        public void RefusesASecondRunWhileRunning()
+        public void RefusesASecondRunWhileRunningAndKeepsTheUsersStop()
         {
             Node step = plan.AddStep("step", block: true);
+            controller.LoopConfiguration = new LoopSettings(LoopMode.Continuous, 0);
             Start();
             Assert.True(step.TaskOf().Started.WaitOne(PlanBuilder.Timeout));
+            controller.StopLoop();
 
             Assert.Throws<AlreadyRunningException>(() => controller.CreateRunner(null, new Report(plan)));
 
+            step.TaskOf().Release.Set();
+            bool ended = finished.WaitOne(PlanBuilder.Timeout);
             controller.Abort();
-            Assert.True(finished.WaitOne(PlanBuilder.Timeout));
+            Assert.True(ended);
+            Assert.Equal(1, step.TaskOf().Count("Execute"));
         }
 
         [Fact]
@@ -223,8 +256,17 @@ namespace CombiTest.Tests
 
             Assert.True(done.WaitOne(PlanBuilder.Timeout));
             Assert.Equal(StatusType.Complete, multiRun.Status);
+            Assert.Equal(ResultType.Pass, multiRun.Result);
             Assert.Equal(2, multiRun.Report.Results.Count);
             Assert.True(multiRun.Report.Closed);
+
+            ((TestTaskFactory)other.TestNodes[0].Task).ResultStatus = ResultType.Fail;
+            done.Reset();
+            multiRun.InitializeRun();
+            multiRun.Run();
+
+            Assert.True(done.WaitOne(PlanBuilder.Timeout));
+            Assert.Equal(ResultType.Fail, multiRun.Result);
         }
     }
 

@@ -449,9 +449,10 @@ namespace Rendalor.SELNOVAN.CombiTest.TestNode
                 paused = false;
             }
 
-            // The child is disposed before the next one is made, which also unhooks this node's
-            // handlers from it.
+            // The finished child is disposed and dropped before the next one is made, so pause,
+            // resume and stop go to this node's own step until then.
             currentTestNodeExecution.Dispose();
+            currentTestNodeExecution = null;
             RunNextTestNode();
         }
 

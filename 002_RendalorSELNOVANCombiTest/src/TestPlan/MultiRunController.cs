@@ -92,14 +92,16 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
             // runner count, so it does not finish the run.
             this.finishedRunners.Clear();
             status = StatusType.Running;
-            // The result starts at Pass and only moves to Fail. If nothing failed it becomes
-            // Warning at finish.
+            // The result starts at Pass and only moves to Warning or Fail.
             result = ResultType.Pass;
 
             foreach (ITestPlanRunner runner in runners.Values)
             {
-                // Each runner reports completion through its Finished event. If runners finish
+                // Each runner reports completion through its Finished event, which is unhooked when
+                // it finishes, so it is hooked again for each run. If runners finish
                 // synchronously, the whole run can complete inside this loop.
+                runner.Finished -= this.RunnerFinishedHandler;
+                runner.Finished += this.RunnerFinishedHandler;
                 runner.Run(0);
             }
         }
@@ -169,11 +171,12 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
 
                 System.Diagnostics.Trace.WriteLine(string.Format("{0} has finished", runner.TestPlan.Name));
                 // The result is updated before the runner is added. Adding it can trigger
-                // FinishMultiRunner, which must see the final result.
+                // FinishMultiRunner, which must see the final result. The runner takes its result
+                // from the report it is given, the one every plan writes into.
+                runner.SetReport(this.report);
                 this.UpdateResult(runner.Result);
                 this.finishedRunners.Add(runner);
-                // Unsubscribing here means a fresh InitializeRun is needed to run again with the
-                // same runners.
+                // Run hooks the runner again for the next run.
                 runner.Finished -= this.RunnerFinishedHandler;
             }
         }
@@ -183,6 +186,10 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
             if (result == ResultType.Fail)
             {
                 this.result = ResultType.Fail;
+            }
+            else if (result == ResultType.Warning && this.result == ResultType.Pass)
+            {
+                this.result = ResultType.Warning;
             }
         }
 
@@ -203,13 +210,6 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
             {
                 status = StatusType.Complete;
             }
-            // A run with no failures is reported as Warning, not Pass. Only Fail survives
-            // unchanged.
-            if (this.result == ResultType.Pass)
-            {
-                result = ResultType.Warning;
-            }
-
             // The report is closed before Finished is raised, so handlers see a closed report.
             report.Close(status);
 

@@ -142,11 +142,10 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
         /// <returns>a new test plan runner</returns>
         public ITestPlanRunner CreateRunner(Node selectedNode, Report report)
         {
-            // Cleared before the running check, so a rejected start still resets the user stop
-            // flag.
-            this.stopRequestedByUser = false;
+            // Cleared after the running check, so a rejected start keeps the user's stop.
             if (this.runner != null && this.runner.Status == StatusType.Running)
                 throw new AlreadyRunningException("Test Plan is currently running. You must stop the test plan first before running again.");
+            this.stopRequestedByUser = false;
 
             // Any exception from building the runner leaves the previous runner in place and its
             // events still hooked.
@@ -318,9 +317,8 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
 
         private void UnPauseCheck()
         {
-            // Needs a runner; called only from StopLoop and Abort, and StopLoop has no null check
-            // of its own.
-            if (this.runner.Status == StatusType.Paused)
+            // Called from StopLoop and Abort; StopLoop may come before any runner was made.
+            if (this.runner != null && this.runner.Status == StatusType.Paused)
             {
                 this.runner.Resume();
             }
