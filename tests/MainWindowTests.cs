@@ -9,6 +9,7 @@ using AUXControlPlugIn.AUXControl;
 using AUXControlPlugIn.SendTask;
 using Rendalor.SELNOVAN.CombiTest;
 using Rendalor.SELNOVAN.CombiTest.Database;
+using Rendalor.SELNOVAN.CombiTest.Diagnostics;
 using Rendalor.SELNOVAN.CombiTest.PlugIn.Common;
 using Rendalor.SELNOVAN.CombiTest.Task;
 using Rendalor.SELNOVAN.CombiTest.TestNode;
@@ -134,6 +135,32 @@ namespace CombiTest.Tests
                 Click(form.runControlToolStrip, () => messages.Shown != null);
 
                 Assert.Equal("Cannot run an empty test plan. You must create a test plan first.", messages.Shown);
+            });
+        }
+
+        [Fact]
+        public void DiagnosticsFromTwoThreadsAreEachShownOnce()
+        {
+            WithMainForm(form =>
+            {
+                var display = new TextBoxTaskDiagnosticsDisplay();
+                form.Controls.Add(display);
+                var senders = new[] { "first", "second" }.Select(text => new Thread(() =>
+                    display.NewMessage(new DiagnosticsMessage(Severity.Debug, text)))).ToArray();
+                foreach (Thread sender in senders)
+                {
+                    sender.Start();
+                    Thread.Sleep(200);
+                }
+
+                DateTime end = DateTime.Now.AddSeconds(20);
+                while (senders.Any(t => t.IsAlive) && DateTime.Now < end)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(20);
+                }
+
+                Assert.Equal(new[] { "first", "second", string.Empty }, display.Text.Split('\n'));
             });
         }
 

@@ -12,6 +12,7 @@ using Rendalor.SELNOVAN.CombiTest.Execution;
 using Rendalor.SELNOVAN.CombiTest.PlugIn.Interfaces;
 using Rendalor.SELNOVAN.CombiTest.ReportExport;
 using Rendalor.SELNOVAN.CombiTest.TestPlan;
+using Rendalor.SELNOVAN.CombiTest.UI;
 using Xunit;
 
 namespace CombiTest.Tests
@@ -152,6 +153,18 @@ namespace CombiTest.Tests
             Assert.Equal(2, files.Length);
             Assert.Single(files, file => File.ReadAllText(file).Contains("Model=FIRST"));
             Assert.Single(files, file => File.ReadAllText(file).Contains("Model=SECOND"));
+        }
+
+        [Fact]
+        public void ExportSettingsGivenAnotherObjectHaveNothingToShowOrReturn()
+        {
+            var settings = new ReportExportSettings(new ReportExportPropertiesConfiguration());
+            Assert.NotNull(settings.UserControl);
+
+            settings.Settings = "not a configuration";
+
+            Assert.Null(settings.UserControl);
+            Assert.Null(settings.Settings);
         }
 
         [Fact]

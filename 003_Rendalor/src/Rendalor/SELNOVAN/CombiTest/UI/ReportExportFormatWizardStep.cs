@@ -153,6 +153,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             // configure.
             canShow = false;
             comboBox.Items.Clear();
+            comboBox.Enabled = true;
             configureButton.Enabled = false;
 
             // Get the first key to use in case there is no export type currently selected.

@@ -227,7 +227,8 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
                 switch (this.currentExportMethod)
                 {
                     case ExportMethod.SaveAsHeader:
-                        if (Directory.Exists(Path.GetDirectoryName(this.pathTextBox.Text)))
+                        if ((this.pathTextBox.Text.IndexOfAny(Path.GetInvalidPathChars()) < 0) &&
+                            Directory.Exists(Path.GetDirectoryName(this.pathTextBox.Text)))
                         {
                             char[] invalidFileChars = Path.GetInvalidFileNameChars();
 
@@ -307,7 +308,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
 
         private void ShowFolderBrowserDialog()
         {
-            FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
+            using FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
             folderBrowserDialog.Description = "Select the output folder to export the reports into";
             folderBrowserDialog.ShowNewFolderButton = true;
 
@@ -326,7 +327,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         {
             string dialogFileFilter = string.Empty;
 
-            OpenFileDialog openFileDialog = new OpenFileDialog();
+            using OpenFileDialog openFileDialog = new OpenFileDialog();
             openFileDialog.Title = "Select the output file to export the reports into";
             openFileDialog.AutoUpgradeEnabled = true;
             // The target file may be new, so a name that does not exist yet is allowed.

@@ -73,8 +73,12 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             get
             {
                 // Reading Settings first copies the checkbox states into the configuration, so the
-                // returned object always matches what the user sees.
-                this.ReadTreeViewControl();
+                // returned object always matches what the user sees; with no configuration it is
+                // null.
+                if (this.reportExportPropertiesConfiguration != null)
+                {
+                    this.ReadTreeViewControl();
+                }
                 return this.reportExportPropertiesConfiguration;
             }
 

@@ -30,12 +30,14 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         /// <param name="disposing"></param>
         protected override void Dispose(bool disposing)
         {
-            // The logger is disposed only when components is not null, and it is cast to
-            // IDisposable so it must implement that interface.
-            if (disposing && (components != null))
+            // The logger is cast to IDisposable so it must implement that interface.
+            if (disposing)
             {
                 ((IDisposable)this.logger).Dispose();
-                components.Dispose();
+                if (components != null)
+                {
+                    components.Dispose();
+                }
             }
 
             base.Dispose(disposing);

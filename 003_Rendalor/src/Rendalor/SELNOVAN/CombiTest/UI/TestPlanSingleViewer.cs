@@ -305,6 +305,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
                 testPlanTree.OpenTestPlanProperties -= new EventHandler(TestPlanTree_OpenTestPlanProperties);
                 testPlanTree.RunToBranch -= new EventHandler(TestPlanTree_RunToBranch);
                 testPlanGroupBox.Controls.Remove(testPlanTree);
+                testPlanTree.Dispose();
             }
 
             // A null plan is passed through to TestPlanTree unchanged.

@@ -426,7 +426,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             {
                 case StatusType.Started:
                     treeNode.NodeFont = fontSupplier.Bold;
-                    treeNode.ForeColor = FailedColour;
+                    treeNode.ForeColor = CompletedColour;
                     break;
                 case StatusType.Completed:
                     treeNode.NodeFont = fontSupplier.Regular;

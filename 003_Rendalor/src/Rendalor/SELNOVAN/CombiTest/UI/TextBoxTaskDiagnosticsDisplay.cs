@@ -45,9 +45,8 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         /// <param name="message"></param>
         public void NewMessage(DiagnosticsMessage message)
         {
-            // Stored in a field because SetMessage appends the text from this field rather than
-            // from its parameter; with concurrent callers the field may hold a later message than
-            // the one being coloured.
+            // The field only keeps the last message; SetMessage appends the message it is given, so
+            // concurrent callers each get their own text and colour.
             this.newDiagnosticsMessage = message;
 
             // Send blocks the calling thread until the UI thread has appended the text, so
@@ -100,7 +99,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
                     this.SelectionColor = Color.Black;
                     break;
             }
-            this.AppendText(this.newDiagnosticsMessage.Message + Environment.NewLine);
+            this.AppendText(message.Message + Environment.NewLine);
             // Keeps the newest line visible after each append.
             this.ScrollToCaret();
         }

@@ -102,13 +102,15 @@ namespace Rendalor.SELNOVAN.CombiTest.UI.UserMsgs
             {
                 try
                 {
-                    TextReader tr = new StreamReader(fileName);
-                    XmlSerializer serializer = new XmlSerializer(typeof(Collection<UserMessage>));
-                    var msgs = serializer.Deserialize(tr) as Collection <UserMessage>;
-                    tr.Close();
-                    // ToDictionary throws on two entries with the same hash, so every title in the
-                    // file must hash uniquely.
-                    this.messages = msgs.ToDictionary(m => m.Hash);
+                    using (TextReader tr = new StreamReader(fileName))
+                    {
+                        XmlSerializer serializer = new XmlSerializer(typeof(Collection<UserMessage>));
+                        var msgs = serializer.Deserialize(tr) as Collection <UserMessage>;
+                        tr.Close();
+                        // ToDictionary throws on two entries with the same hash, so every title in
+                        // the file must hash uniquely.
+                        this.messages = msgs.ToDictionary(m => m.Hash);
+                    }
                 }
                 catch (SerializationException err)
                 {
