@@ -18,6 +18,7 @@ using Rendalor.SELNOVAN.CombiTest.TestPlan;
 using Rendalor.SELNOVAN.CombiTest.TestPlan.InsertLocationCheckers;
 using Xunit;
 using DelayConfig = AUXControlPlugIn.WaitForDelay.Config;
+using StatusType = Rendalor.SELNOVAN.CombiTest.Task.StatusType;
 using SrqConfig = AUXControlPlugIn.WaitForSRQTask.Config;
 
 namespace CombiTest.Tests
@@ -105,6 +106,7 @@ namespace CombiTest.Tests
             RunResult run = Run();
 
             Assert.Equal(2, run.Messages.Count(m => m == "Send: " + Idn));
+            Assert.Contains(StatusType.Complete, run.Statuses);
             Assert.Equal(new[] { ResultType.Pass, ResultType.Fail }, run.Report.Results.Select(r => r.Status).ToArray());
             Assert.Equal("<b>Rendalor</b> MT8852B v1.6", run.Report.Results[0].GenerateReport(string.Empty, false));
             Assert.Equal(Idn, run.Report.Results[1].GenerateReport(string.Empty, false));
@@ -250,6 +252,7 @@ namespace CombiTest.Tests
             public readonly List<string> Messages = new List<string>();
             public readonly List<Exception> Errors = new List<Exception>();
             public readonly List<int> Progress = new List<int>();
+            public readonly List<StatusType> Statuses = new List<StatusType>();
             public readonly ManualResetEvent Aborted = new ManualResetEvent(false);
         }
 
@@ -261,7 +264,14 @@ namespace CombiTest.Tests
             var runner = controller.CreateRunner(null, result.Report);
             runner.TaskDiagnosticsUpdated += (s, e) => { lock (result.Messages) result.Messages.Add(e.DiagnosticsMessage.Message); };
             runner.TestNodeError += (s, e) => { lock (result.Errors) result.Errors.Add(e.Exception); };
-            runner.TaskInfoUpdated += (s, e) => { lock (result.Progress) result.Progress.Add(e.TaskInfoBlock.Progress); };
+            runner.TaskInfoUpdated += (s, e) =>
+            {
+                lock (result.Progress)
+                {
+                    result.Progress.Add(e.TaskInfoBlock.Progress);
+                    result.Statuses.Add(e.TaskInfoBlock.Status);
+                }
+            };
             runner.Aborted += (s, e) => result.Aborted.Set();
             var watch = Stopwatch.StartNew();
             runner.Run(1);

@@ -178,7 +178,7 @@ namespace AUXControlPlugIn.AUXControl
         {
             AUXControlConfig settings = CheckConfigObject(value);
 
-            AUXControlForm configForm = new AUXControlForm(settings);
+            using AUXControlForm configForm = new AUXControlForm(settings);
 
             if (configForm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {

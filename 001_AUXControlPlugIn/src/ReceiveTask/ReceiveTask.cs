@@ -115,6 +115,7 @@ namespace AUXControlPlugIn.ReceiveTask
                     status = ResultType.Fail;
                     if (configuration.AbortTestPlanVerifyFails)
                     {
+                        this.status = status;
                         // Throwing is how a failed verification stops the test plan; the message
                         // carries the expression and the received data.
                         throw new ArgumentException(
@@ -125,7 +126,7 @@ namespace AUXControlPlugIn.ReceiveTask
                     }
                 }
             }
-            // Assigned at the end, so a throw above leaves the status from the previous run.
+            // Assigned at the end; a failed verification that aborts assigns it before throwing.
             this.status = status;
 
             return true;
@@ -235,7 +236,7 @@ namespace AUXControlPlugIn.ReceiveTask
         public object ShowConfig(object value)
         {
 	        ReceiveConfig conf = CheckConfigObject(value);
-            ReceiveTaskForm form = new ReceiveTaskForm(conf);
+            using ReceiveTaskForm form = new ReceiveTaskForm(conf);
             if (form.ShowDialog() == DialogResult.OK)
             {
                 // Unlike the other tasks, the edited configuration is stored here as well as

@@ -97,7 +97,7 @@ namespace AUXControlPlugIn.SendTask
         public object ShowConfig(object value)
         {
             CommandList conf = CheckConfigObject(value);
-            SendTaskForm form = new SendTaskForm(conf);
+            using SendTaskForm form = new SendTaskForm(conf);
             if (form.ShowDialog() == DialogResult.OK)
             {
                 return form.Configuration;
@@ -128,7 +128,7 @@ namespace AUXControlPlugIn.SendTask
         {
             abort = false;
             paused = false;
-            status = Rendalor.SELNOVAN.CombiTest.Task.StatusType.Running;
+            Status = Rendalor.SELNOVAN.CombiTest.Task.StatusType.Running;
 
             // A disabled step sends nothing and still reports Complete.
             if (configuration.Enabled)
@@ -152,18 +152,18 @@ namespace AUXControlPlugIn.SendTask
                     ++n;
                     if (paused)
                     {
-                        status = Rendalor.SELNOVAN.CombiTest.Task.StatusType.Paused;
+                        Status = Rendalor.SELNOVAN.CombiTest.Task.StatusType.Paused;
                         // Polls every 100 ms until resumed or aborted; an abort while paused falls
                         // through to the abort check below.
                         do
                         {
                             Thread.Sleep(100);
                         } while (paused && (!abort));
-                        status = Rendalor.SELNOVAN.CombiTest.Task.StatusType.Running;
+                        Status = Rendalor.SELNOVAN.CombiTest.Task.StatusType.Running;
                     }
                     if (abort)
                     {
-                        status = Rendalor.SELNOVAN.CombiTest.Task.StatusType.Stopped;
+                        Status = Rendalor.SELNOVAN.CombiTest.Task.StatusType.Stopped;
                         // An aborted run still returns true; callers tell it apart by Status being
                         // Stopped.
                         return true;
@@ -171,7 +171,7 @@ namespace AUXControlPlugIn.SendTask
                 } // foreach (Command cmd in configuration.Commands)
             } // if (configuration.Enabled)
 
-            status = Rendalor.SELNOVAN.CombiTest.Task.StatusType.Complete;
+            Status = Rendalor.SELNOVAN.CombiTest.Task.StatusType.Complete;
             return true;
         }
 
@@ -278,7 +278,19 @@ namespace AUXControlPlugIn.SendTask
         public Rendalor.SELNOVAN.CombiTest.Task.StatusType Status
         {
             get { return this.status; }
-        } // Status { get; }
+            private set
+            {
+                status = value;
+                OnExecutionStatusUpdated();
+            }
+        } // Status { get; private set; }
+        private void OnExecutionStatusUpdated()
+        {
+            if (ExecutionStatusUpdated != null)
+            {
+                ExecutionStatusUpdated(this, EventArgs.Empty);
+            }
+        }
         #endregion // IProgress Members 
     } // class SendTask : IConfigure, IExecute, IDiagnostics, IProgress 
 } // namespace AUXControlPlugIn.SendTask 

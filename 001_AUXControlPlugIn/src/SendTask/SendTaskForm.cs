@@ -143,7 +143,7 @@ namespace AUXControlPlugIn.SendTask
         /// </summary>
         private void Add(Command cmd)
         {
-            var form = new CommandForm(cmd);
+            using var form = new CommandForm(cmd);
             if (form.ShowDialog() != DialogResult.OK)
             {
                 return;

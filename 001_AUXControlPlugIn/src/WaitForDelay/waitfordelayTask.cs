@@ -180,7 +180,7 @@ namespace AUXControlPlugIn.WaitForDelay
         public object ShowConfig(object value)
         {
             Config conf = CheckConfigObject(value);
-            WaitForDelayTaskForm form = new WaitForDelayTaskForm(conf);
+            using WaitForDelayTaskForm form = new WaitForDelayTaskForm(conf);
             if (form.ShowDialog() == DialogResult.OK)
             {
                 return form.Configuration;

@@ -89,40 +89,46 @@ namespace AUXControlPlugIn.WaitForSRQTask {
             Progress = 0;
             ProgressMessage = "Waiting for Service Request...";
 
+            ServiceRequestReceived = false;
             // Subscribe before polling so a request raised between the poll and the wait loop
             // still sets the flag through the handler.
             auxController.Communication.ServiceRequest += new EventHandler( Communication_ServiceRequest );
 
-            // A request already pending when the step starts ends the wait at once, without
-            // entering the loop.
-            ServiceRequestReceived = auxController.Communication.PollServiceRequest( );
-
-
-            Progress = 0;
-            // Abort and pause are cleared here, so a stop or pause issued before this point in the
-            // run is discarded.
-            abort = false;
-            paused = false;
-            // A TimeOut of zero means wait with no limit, ending only on a service request or an
-            // abort. Otherwise TimeOut is in milliseconds.
-            while ( !ServiceRequestReceived && !abort && ( sw.Elapsed.TotalMilliseconds < config.TimeOut || config.TimeOut == 0 ) ) {
-                // Polls the flag every 25 ms; the handler only sets it and never signals, so this
-                // sleep bounds the reaction time.
-                Thread.Sleep( 25 );
-                CheckIfPaused( );
-                if ( config.TimeOut > 0 ) {
-                    // Progress is the elapsed share of the timeout, e.g. 1500 ms of a 6000 ms
-                    // timeout gives 25. It is only updated when a timeout is set, so an unlimited
-                    // wait stays at 0 until the end.
-                    Progress = (int)( 100.0 * sw.Elapsed.TotalMilliseconds / config.TimeOut );
+            try {
+                // A request already pending when the step starts ends the wait at once, without
+                // entering the loop; a request the handler saw meanwhile is kept.
+                if ( auxController.Communication.PollServiceRequest( ) ) {
+                    ServiceRequestReceived = true;
                 }
-            }
 
-            Progress = 100;
-            ProgressMessage = string.Empty;
-            // Unsubscribing with a new delegate works because delegates to the same method on the
-            // same target compare equal.
-            auxController.Communication.ServiceRequest -= new EventHandler( Communication_ServiceRequest );
+
+                Progress = 0;
+                // Abort and pause are cleared here, so a stop or pause issued before this point in
+                // the run is discarded.
+                abort = false;
+                paused = false;
+                // A TimeOut of zero means wait with no limit, ending only on a service request or
+                // an abort. Otherwise TimeOut is in milliseconds.
+                while ( !ServiceRequestReceived && !abort && ( sw.Elapsed.TotalMilliseconds < config.TimeOut || config.TimeOut == 0 ) ) {
+                    // Polls the flag every 25 ms; the handler only sets it and never signals, so
+                    // this sleep bounds the reaction time.
+                    Thread.Sleep( 25 );
+                    CheckIfPaused( );
+                    if ( config.TimeOut > 0 ) {
+                        // Progress is the elapsed share of the timeout, e.g. 1500 ms of a 6000 ms
+                        // timeout gives 25. It is only updated when a timeout is set, so an
+                        // unlimited wait stays at 0 until the end.
+                        Progress = (int)( 100.0 * sw.Elapsed.TotalMilliseconds / config.TimeOut );
+                    }
+                }
+
+                Progress = 100;
+                ProgressMessage = string.Empty;
+            } finally {
+                // Unsubscribing with a new delegate works because delegates to the same method on
+                // the same target compare equal. It is done even when the poll or the wait throws.
+                auxController.Communication.ServiceRequest -= new EventHandler( Communication_ServiceRequest );
+            }
 
             // After an abort no diagnostics message is raised; the result still reflects whether a
             // request arrived.
@@ -337,7 +343,7 @@ namespace AUXControlPlugIn.WaitForSRQTask {
         public object ShowConfig( object value ) {
             Config temp = CheckConfigObject( value );
 
-            WaitForSRQTaskForm frmWaitForSRQ = new WaitForSRQTaskForm( temp );
+            using WaitForSRQTaskForm frmWaitForSRQ = new WaitForSRQTaskForm( temp );
 
             //Configure the Task frmWaitForSRQ form
             DialogResult result = frmWaitForSRQ.ShowDialog( );
