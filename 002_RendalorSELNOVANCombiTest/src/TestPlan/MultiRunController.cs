@@ -160,24 +160,27 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
         private void RunnerFinishedHandler(object sender, EventArgs e)
         {
             var runner = sender as ITestPlanRunner;
-            if (runner != null)
+            // Runners finish on their own threads, so one finishes at a time here and the last
+            // one alone ends the multi-run.
+            lock (this.finishedRunners)
             {
-                // A runner that finishes twice would inflate the count and could end the multi-run
-                // early, so it is rejected.
-                if (finishedRunners.Contains(runner))
+                if (runner != null)
                 {
-                    throw new InvalidOperationException("A runner should not 'finish' more than once");
-                }
+                    // A runner that finishes twice would inflate the count and could end the
+                    // multi-run early, so it is rejected.
+                    if (finishedRunners.Contains(runner))
+                    {
+                        throw new InvalidOperationException("A runner should not 'finish' more than once");
+                    }
 
-                System.Diagnostics.Trace.WriteLine(string.Format("{0} has finished", runner.TestPlan.Name));
-                // The result is updated before the runner is added. Adding it can trigger
-                // FinishMultiRunner, which must see the final result. The runner takes its result
-                // from the report it is given, the one every plan writes into.
-                runner.SetReport(this.report);
-                this.UpdateResult(runner.Result);
-                this.finishedRunners.Add(runner);
-                // Run hooks the runner again for the next run.
-                runner.Finished -= this.RunnerFinishedHandler;
+                    System.Diagnostics.Trace.WriteLine(string.Format("{0} has finished", runner.TestPlan.Name));
+                    // The result is updated before the runner is added. Adding it can trigger
+                    // FinishMultiRunner, which must see the final result.
+                    this.UpdateResult(runner.Result);
+                    this.finishedRunners.Add(runner);
+                    // Run hooks the runner again for the next run.
+                    runner.Finished -= this.RunnerFinishedHandler;
+                }
             }
         }
 
@@ -210,6 +213,9 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
             {
                 status = StatusType.Complete;
             }
+            // Every plan has written its results into the one report by now; the most severe of
+            // them counts too.
+            this.UpdateResult(report.Result);
             // The report is closed before Finished is raised, so handlers see a closed report.
             report.Close(status);
 

@@ -75,20 +75,30 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
             get
             {
                 ResultType result = ResultType.NotExecuted;
-                foreach (ResultController controller in results)
+                lock (results)
                 {
-                    if (controller.Status > result)
+                    foreach (ResultController controller in results)
                     {
-                        result = controller.Status;
+                        if (controller.Status > result)
+                        {
+                            result = controller.Status;
+                        }
                     }
                 }
                 return result;
             }
         }
 
+        /// <summary>
+        /// The plans of a multi-plan run at the same time and add to one report, so adding is
+        /// locked.
+        /// </summary>
         public void Add(ResultController result)
         {
-            results.Add(result);
+            lock (results)
+            {
+                results.Add(result);
+            }
         }
 
         /// <summary>
@@ -96,7 +106,10 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
         /// </summary>
         public void Add(ResultController result, int index)
         {
-            results.Insert(Math.Min(index, results.Count), result);
+            lock (results)
+            {
+                results.Insert(Math.Min(index, results.Count), result);
+            }
         }
 
         public void Close(StatusType status)
