@@ -56,8 +56,7 @@ namespace CommaSeperated
         /// <returns>Output after transform using specified Xsl</returns>
         public string Format(ReceivedDataResult receivedResult)
         {
-            string MessageReceived = GenerateXMLString(receivedResult);
-            return GenerateHTMLReport(MessageReceived, receivedResult);
+            return GenerateHTMLReport(GenerateXMLString(receivedResult), receivedResult);
         }
 
         /// <summary>
