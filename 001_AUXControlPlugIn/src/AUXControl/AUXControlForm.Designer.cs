@@ -12,26 +12,26 @@ namespace AUXControlPlugIn.AUXControl {
         #region Windows Form Designer generated code
 
         private void InitializeComponent( ) {
-            this.groupBox1 = new System.Windows.Forms.GroupBox();
+            this.commsGroupBox = new System.Windows.Forms.GroupBox();
             this.settingsButton = new System.Windows.Forms.Button();
             this.commsComboBox = new System.Windows.Forms.ComboBox();
             this.okButton = new System.Windows.Forms.Button();
             this.cancelButton = new System.Windows.Forms.Button();
-            this.groupBox1.SuspendLayout();
+            this.commsGroupBox.SuspendLayout();
             this.SuspendLayout();
             // 
-            // groupBox1
+            // commsGroupBox
             // 
-            this.groupBox1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
+            this.commsGroupBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.groupBox1.Controls.Add(this.settingsButton);
-            this.groupBox1.Controls.Add(this.commsComboBox);
-            this.groupBox1.Location = new System.Drawing.Point(12, 12);
-            this.groupBox1.Name = "groupBox1";
-            this.groupBox1.Size = new System.Drawing.Size(209, 52);
-            this.groupBox1.TabIndex = 0;
-            this.groupBox1.TabStop = false;
-            this.groupBox1.Text = "Communication Method";
+            this.commsGroupBox.Controls.Add(this.settingsButton);
+            this.commsGroupBox.Controls.Add(this.commsComboBox);
+            this.commsGroupBox.Location = new System.Drawing.Point(12, 12);
+            this.commsGroupBox.Name = "commsGroupBox";
+            this.commsGroupBox.Size = new System.Drawing.Size(209, 52);
+            this.commsGroupBox.TabIndex = 0;
+            this.commsGroupBox.TabStop = false;
+            this.commsGroupBox.Text = "Communication Method";
             // 
             // settingsButton
             // 
@@ -87,7 +87,7 @@ namespace AUXControlPlugIn.AUXControl {
             this.ClientSize = new System.Drawing.Size(233, 110);
             this.Controls.Add(this.cancelButton);
             this.Controls.Add(this.okButton);
-            this.Controls.Add(this.groupBox1);
+            this.Controls.Add(this.commsGroupBox);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
@@ -95,13 +95,13 @@ namespace AUXControlPlugIn.AUXControl {
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "Auxiliary Control";
-            this.groupBox1.ResumeLayout(false);
+            this.commsGroupBox.ResumeLayout(false);
             this.ResumeLayout(false);
 
         }
         #endregion
 
-        private System.Windows.Forms.GroupBox groupBox1;
+        private System.Windows.Forms.GroupBox commsGroupBox;
         private System.Windows.Forms.ComboBox commsComboBox;
         private System.Windows.Forms.Button okButton;
         private System.Windows.Forms.Button cancelButton;
