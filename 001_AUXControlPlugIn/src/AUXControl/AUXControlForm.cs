@@ -104,12 +104,12 @@ namespace AUXControlPlugIn.AUXControl {
                 IAUXComms selectedCommMethod = comms[ selectedCommItem ];
 
                 Cursor = Cursors.WaitCursor;
-                string x = selectedCommMethod.ShowDialog( xmlSettings );
+                string newSettings = selectedCommMethod.ShowDialog( xmlSettings );
                 Cursor = Cursors.Default;
                 // An empty result from the settings dialog is treated as cancel and keeps the
                 // previous settings.
-                if ( !string.IsNullOrEmpty(x) ) {
-                    xmlSettings = x;
+                if ( !string.IsNullOrEmpty(newSettings) ) {
+                    xmlSettings = newSettings;
                     comment = selectedCommMethod.SettingsInfo;
                 }
             } else {

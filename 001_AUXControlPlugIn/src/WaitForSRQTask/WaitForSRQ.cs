@@ -282,13 +282,13 @@ namespace AUXControlPlugIn.WaitForSRQTask {
         /// with ArgumentException and never stored.
         /// </summary>
         private Config CheckConfigObject( object value ) {
-            Config temp = value as Config;
+            Config conf = value as Config;
 
-            if ( temp == null ) {
+            if ( conf == null ) {
                 throw new System.ArgumentException( "Unknown WaitForSRQ Configuration object." );
             }
 
-            return temp;
+            return conf;
         }
         /// <summary>
         /// When implemented this method is called by the CombiTest Framework to configure the Task programmatically.
@@ -341,9 +341,9 @@ namespace AUXControlPlugIn.WaitForSRQTask {
         /// configuration unchanged.
         /// </summary>
         public object ShowConfig( object value ) {
-            Config temp = CheckConfigObject( value );
+            Config conf = CheckConfigObject( value );
 
-            using WaitForSRQTaskForm frmWaitForSRQ = new WaitForSRQTaskForm( temp );
+            using WaitForSRQTaskForm frmWaitForSRQ = new WaitForSRQTaskForm( conf );
 
             //Configure the Task frmWaitForSRQ form
             DialogResult result = frmWaitForSRQ.ShowDialog( );
