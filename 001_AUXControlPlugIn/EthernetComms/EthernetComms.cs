@@ -51,7 +51,7 @@ namespace AUXControlPlugIn.EthernetComms {
         /// <summary>
         /// Latin-1 maps each byte to one char and back, so a received line keeps every byte.
         /// </summary>
-        private static readonly Encoding Bytes = Encoding.GetEncoding( 28591 );
+        private static readonly Encoding Latin1 = Encoding.GetEncoding( 28591 );
 
         /// <summary>
         /// Guards the connection and every exchange on it, so a poll never splits a transfer.
@@ -431,7 +431,7 @@ namespace AUXControlPlugIn.EthernetComms {
                         count--;
                     }
 
-                    return Bytes.GetString( line, 0, count );
+                    return Latin1.GetString( line, 0, count );
                 }
 
                 searched = length;
