@@ -22,9 +22,9 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
 
         public bool Execute()
         {
-            bool flag = this.FinalizeTestNode(this.testPlan);
+            bool success = this.FinalizeTestNode(this.testPlan);
             OnComplete();
-            return flag;
+            return success;
         }
 
         protected virtual void OnComplete()
@@ -34,7 +34,7 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
 
         private bool FinalizeTestNode(Rendalor.SELNOVAN.CombiTest.TestNode.Node testNode)
         {
-            bool flag = true;
+            bool success = true;
 
             //end the task
             if (testNode.Enabled)
@@ -42,15 +42,15 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
                 var finalize = new FinalizeElement(testNode.Task);
                 // Execute runs before the && so that a failure earlier in the tree never skips
                 // finalizing this node.
-                flag = finalize.Execute() && flag;
+                success = finalize.Execute() && success;
             }
 
             //finish the tasks of the children.
             foreach (Node childTestNode in testNode.TestNodes)
             {
-                flag = this.FinalizeTestNode(childTestNode) && flag;
+                success = this.FinalizeTestNode(childTestNode) && success;
             }
-            return flag;
+            return success;
         }
     }
 }
