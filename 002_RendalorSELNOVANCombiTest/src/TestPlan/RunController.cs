@@ -511,11 +511,11 @@ namespace Rendalor.SELNOVAN.CombiTest.TestPlan
 
         private void TestPlanFinalizeCompleteEventHandler(object sender, EventArgs e)
         {
-            TestPlanFinalize finalized = sender as TestPlanFinalize;
-            if (finalized != null)
+            TestPlanFinalize finalizer = sender as TestPlanFinalize;
+            if (finalizer != null)
             {
                 // The finalizer is unhooked so each finalize raises FinalizeComplete only once.
-                finalized.Complete -= TestPlanFinalizeCompleteEventHandler;
+                finalizer.Complete -= TestPlanFinalizeCompleteEventHandler;
             }
             OnFinalizeComplete();
         }
