@@ -141,7 +141,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             {
                 using (PassFailForm passFailForm = new PassFailForm())
                 {
-                    ((IPassFailDialog)passFailForm).ShowPassFailDialog(this.latestReport, owner);
+                    passFailForm.ShowPassFailDialog(this.latestReport, owner);
                 }
             }
         }
@@ -183,7 +183,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
 
             using (ReportViewerForm reportViewerForm = new ReportViewerForm(this.reportOptions))
             {
-                ((IReportViewer)reportViewerForm).DisplayReport(report);
+                reportViewerForm.DisplayReport(report);
             }
         }
 
@@ -204,7 +204,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
 
             using (ReportDatabaseViewerForm reportDatabaseViewerForm = new ReportDatabaseViewerForm(this.ObjectTypes()))
             {
-                ((IReportDatabaseViewer)reportDatabaseViewerForm).ShowDialog(this.ReportDatabase, this.reportOptions);
+                reportDatabaseViewerForm.ShowDialog(this.ReportDatabase, this.reportOptions);
             }
         }
 
@@ -215,7 +215,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         {
             using (ReportOptionsForm reportOptionsForm = new ReportOptionsForm())
             {
-                this.reportOptions = ((IReportOptionsViewer)reportOptionsForm).ShowDialog(this.reportOptions);
+                this.reportOptions = reportOptionsForm.ShowDialog(this.reportOptions);
             }
         }
 

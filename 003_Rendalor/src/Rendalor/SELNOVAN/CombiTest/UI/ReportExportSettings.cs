@@ -103,7 +103,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
                 // Only bool properties with the attribute qualify; nodes are ordered by
                 // PropertyOrder and labelled with DisplayName, and the attribute is kept in Tag so
                 // the read-back can match on it.
-                IEnumerable<TreeNode> treeNodes = from propertyInfo in this.reportExportPropertiesConfiguration.GetType().GetProperties().Cast<System.Reflection.PropertyInfo>()
+                IEnumerable<TreeNode> treeNodes = from propertyInfo in this.reportExportPropertiesConfiguration.GetType().GetProperties()
                                                   where (propertyInfo.PropertyType == typeof(bool)) && (from x in Attribute.GetCustomAttributes(propertyInfo) where x is ReportExportPropertiesAttribute select x).Any()
                                                   let Attribute = (from x in Attribute.GetCustomAttributes(propertyInfo) where x is ReportExportPropertiesAttribute select x).SingleOrDefault() as ReportExportPropertiesAttribute
                                                   let IsChecked = (bool)propertyInfo.GetValue(this.reportExportPropertiesConfiguration, null)
@@ -134,7 +134,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         private void ReadTreeViewControl()
         {
             //Get all property info maching the ReportExportPropertiesAttribute
-            var propertyInfoResults = from propertyInfo in this.reportExportPropertiesConfiguration.GetType().GetProperties().Cast<System.Reflection.PropertyInfo>()
+            var propertyInfoResults = from propertyInfo in this.reportExportPropertiesConfiguration.GetType().GetProperties()
                                       where (propertyInfo.PropertyType == typeof(bool)) && (from x in Attribute.GetCustomAttributes(propertyInfo) where x is ReportExportPropertiesAttribute select x).Any()
                                       let Attribute = (from x in Attribute.GetCustomAttributes(propertyInfo) where x is ReportExportPropertiesAttribute select x).SingleOrDefault() as ReportExportPropertiesAttribute
                                       select new { Attribute, PropertyInfo = propertyInfo };

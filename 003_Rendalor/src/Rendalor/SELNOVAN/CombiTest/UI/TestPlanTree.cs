@@ -739,12 +739,12 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             {
                 if (runBranchToolStripMenuItem.Available)
                 {
-                    (runBranchToolStripSeparator).Visible = true;
+                    runBranchToolStripSeparator.Visible = true;
                 }
             }
             else
             {
-                (runBranchToolStripSeparator).Visible = false;
+                runBranchToolStripSeparator.Visible = false;
             }
 
             // Disable the Subtask selection if the test node it is associated with is locked or the test plan is locked
