@@ -289,7 +289,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             DateTime firstClickTime = DateTime.Now;
             // Ticks are 100 ns units, so the double-click time in milliseconds is scaled by 10000;
             // with a 500 ms setting, presses up to 5,000,000 ticks apart count as a double click.
-            if ( (firstClickTime.Ticks - this.firstMouseDownTime) <= (SystemInformation.DoubleClickTime * 10000) )
+            if ( (firstClickTime.Ticks - this.firstMouseDownTime) <= (SystemInformation.DoubleClickTime * TimeSpan.TicksPerMillisecond) )
             {
                 this.leftMouseButtonDoubleClick = true;
             }
