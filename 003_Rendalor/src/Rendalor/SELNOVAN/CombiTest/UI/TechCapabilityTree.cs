@@ -286,10 +286,9 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         /// <param name="e">Mouse event data</param>
         private void Tree_MouseDown(object sender, MouseEventArgs e)
         {
-            DateTime firstClickTime = DateTime.Now;
             // Ticks are 100 ns units, so the double-click time in milliseconds is scaled by 10000;
             // with a 500 ms setting, presses up to 5,000,000 ticks apart count as a double click.
-            if ( (firstClickTime.Ticks - this.firstMouseDownTime) <= (SystemInformation.DoubleClickTime * TimeSpan.TicksPerMillisecond) )
+            if ( (DateTime.Now.Ticks - this.firstMouseDownTime) <= (SystemInformation.DoubleClickTime * TimeSpan.TicksPerMillisecond) )
             {
                 this.leftMouseButtonDoubleClick = true;
             }

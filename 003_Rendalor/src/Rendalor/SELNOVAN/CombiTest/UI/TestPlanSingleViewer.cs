@@ -125,8 +125,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         public bool TestNodeIsExpanded(BaseNode node)
         {
            // Throws if the node has no tree node, because the result is used without a null check.
-           TreeNode treeNode= testPlanTree.FindTreeNode(node);
-            return treeNode.IsExpanded;
+            return testPlanTree.FindTreeNode(node).IsExpanded;
         }
 
         /// <summary>
