@@ -931,23 +931,23 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             subMenu.Tag = testNode;
             testNodeContextMenuStrip.Items.Add(subMenu);
 
-            var enableAllMenu = new ToolStripMenuItem("Enable All");
-            enableAllMenu.Name = "Enable All";
-            enableAllMenu.Tag = testNode;
-            enableAllMenu.Click += EnableAll_Clicked;
-            subMenu.DropDownItems.Add(enableAllMenu);
+            var subMenuItem = new ToolStripMenuItem("Enable All");
+            subMenuItem.Name = "Enable All";
+            subMenuItem.Tag = testNode;
+            subMenuItem.Click += EnableAll_Clicked;
+            subMenu.DropDownItems.Add(subMenuItem);
 
-            enableAllMenu = new ToolStripMenuItem("Disable All");
-            enableAllMenu.Name = "Disable All";
-            enableAllMenu.Tag = testNode;
-            enableAllMenu.Click += DisableAll_Clicked;
-            subMenu.DropDownItems.Add(enableAllMenu);
+            subMenuItem = new ToolStripMenuItem("Disable All");
+            subMenuItem.Name = "Disable All";
+            subMenuItem.Tag = testNode;
+            subMenuItem.Click += DisableAll_Clicked;
+            subMenu.DropDownItems.Add(subMenuItem);
 
-            enableAllMenu = new ToolStripMenuItem("Delete All");
-            enableAllMenu.Name = "Delete All";
-            enableAllMenu.Tag = testNode;
-            enableAllMenu.Click += DeleteAll_Clicked;
-            subMenu.DropDownItems.Add(enableAllMenu);
+            subMenuItem = new ToolStripMenuItem("Delete All");
+            subMenuItem.Name = "Delete All";
+            subMenuItem.Tag = testNode;
+            subMenuItem.Click += DeleteAll_Clicked;
+            subMenu.DropDownItems.Add(subMenuItem);
         }
 
         /// <summary>
@@ -1168,12 +1168,12 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
                     }
 
                     // Find the tree node and clear its child nodes
-                    TreeNode childTreeNode = FindTreeNode(testNode);
-                    if (childTreeNode is not null)
+                    TreeNode treeNode = FindTreeNode(testNode);
+                    if (treeNode is not null)
                     {
                         // The model children were removed above, so the matching tree children are
                         // cleared here to keep both in step without a full refresh.
-                        childTreeNode.Nodes.Clear();
+                        treeNode.Nodes.Clear();
                     }
                 }
             }
@@ -1331,11 +1331,11 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         /// <param name="e">The <see cref="TreeViewCancelEventArgs" /> instance containing the event data.</param>
         private void Tree_BeforeCheck(object sender, TreeViewCancelEventArgs e)
         {
-            var treeNode = e.Node.Tag as Node;
-            if (treeNode is not null)
+            var testNode = e.Node.Tag as Node;
+            if (testNode is not null)
             {
                 // Cancel changes to the Check Box if the test task is locked and/or the test plan is locked
-                e.Cancel = treeNode.Locked || this.testPlan.Locked;
+                e.Cancel = testNode.Locked || this.testPlan.Locked;
             }
         }
 
@@ -1349,14 +1349,14 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             // Stops the normal Check Box updates for a sort (since it occurs internally and not manually by the user)
             if (!this.isTestPlanUnderSort)
             {
-                var treeNode = e.Node.Tag as Node;
-                if (treeNode is not null)
+                var testNode = e.Node.Tag as Node;
+                if (testNode is not null)
                 {
-                    if (!treeNode.Locked)
+                    if (!testNode.Locked)
                     {
                         // Enabled follows the check box only for unlocked nodes. This matches the
                         // cancel rule in BeforeCheck.
-                        treeNode.Enabled = e.Node.Checked;
+                        testNode.Enabled = e.Node.Checked;
                         if (!multipleCheckBoxUpdates)
                         {
                             RefreshTestPlan();
