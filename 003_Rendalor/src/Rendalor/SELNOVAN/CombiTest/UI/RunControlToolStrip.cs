@@ -18,7 +18,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         private ToolStripButton stopTestPlanToolStripButton;
         private ToolStripButton abortTestPlanToolStripButton;
         private ToolStripSeparator toolStripSeparator2;
-        private ToolStripButton loopCountModeToolStripLabel;
+        private ToolStripButton loopCountModeToolStripButton;
 
         public event EventHandler PlayButtonPressed;
         public event EventHandler PauseButtonPressed;
@@ -68,7 +68,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         /// <param name="state">true when enabled</param>
         public void LoopConfigureButtonState(bool state)
         {
-            this.SetButtonState(this.loopCountModeToolStripLabel, state);
+            this.SetButtonState(this.loopCountModeToolStripButton, state);
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
                     break;
             }
 
-            this.loopCountModeToolStripLabel.Text = "Mode: " + mode;
+            this.loopCountModeToolStripButton.Text = "Mode: " + mode;
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             this.stopTestPlanToolStripButton = new ToolStripButton();
             this.abortTestPlanToolStripButton = new ToolStripButton();
             this.toolStripSeparator2 = new ToolStripSeparator();
-            this.loopCountModeToolStripLabel = new ToolStripButton();
+            this.loopCountModeToolStripButton = new ToolStripButton();
             
             this.Dock = DockStyle.None;
             this.Font = new Font("Tahoma", 8.25F);
@@ -163,7 +163,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
                 this.stopTestPlanToolStripButton,
                 this.abortTestPlanToolStripButton,
                 this.toolStripSeparator2,
-                this.loopCountModeToolStripLabel});
+                this.loopCountModeToolStripButton});
             this.Location = new Point(3, 25);
             this.Name = "runToolStrip";
             this.Size = new Size(268, 34);
@@ -227,16 +227,16 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             this.toolStripSeparator2.Name = "toolStripSeparator2";
             this.toolStripSeparator2.Size = new Size(6, 25);
             // 
-            // loopCountModeToolStripLabel
+            // loopCountModeToolStripButton
             // 
-            this.loopCountModeToolStripLabel.BackColor = SystemColors.Control;
-            this.loopCountModeToolStripLabel.Image = global::Rendalor.SELNOVAN.CombiTest.UI.Properties.Resources.RepeatHS;
-            this.loopCountModeToolStripLabel.ImageTransparentColor = Color.Magenta;
-            this.loopCountModeToolStripLabel.Name = "loopCountModeToolStripLabel";
-            this.loopCountModeToolStripLabel.Size = new Size(88, 22);             
-            this.loopCountModeToolStripLabel.Text = "Mode: Single";
-            this.loopCountModeToolStripLabel.ToolTipText = "Configure the loop settings...";
-            this.loopCountModeToolStripLabel.Click += new EventHandler(this.LoopCountModeToolStripLabel_Click);
+            this.loopCountModeToolStripButton.BackColor = SystemColors.Control;
+            this.loopCountModeToolStripButton.Image = global::Rendalor.SELNOVAN.CombiTest.UI.Properties.Resources.RepeatHS;
+            this.loopCountModeToolStripButton.ImageTransparentColor = Color.Magenta;
+            this.loopCountModeToolStripButton.Name = "loopCountModeToolStripLabel";
+            this.loopCountModeToolStripButton.Size = new Size(88, 22);             
+            this.loopCountModeToolStripButton.Text = "Mode: Single";
+            this.loopCountModeToolStripButton.ToolTipText = "Configure the loop settings...";
+            this.loopCountModeToolStripButton.Click += new EventHandler(this.LoopCountModeToolStripButton_Click);
         }
 
         /// <summary>
@@ -289,7 +289,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         /// </summary>
         /// <param name="sender">Loop Configuration button/label</param>
         /// <param name="e">unused event parameters</param>
-        private void LoopCountModeToolStripLabel_Click(object sender, EventArgs e)
+        private void LoopCountModeToolStripButton_Click(object sender, EventArgs e)
         {
             this.OnLoopConfigButtonPressed();
         }
