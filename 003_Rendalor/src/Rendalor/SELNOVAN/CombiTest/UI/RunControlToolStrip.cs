@@ -17,7 +17,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         private ToolStripButton pauseTestPlanToolStripButton;
         private ToolStripButton stopTestPlanToolStripButton;
         private ToolStripButton abortTestPlanToolStripButton;
-        private ToolStripSeparator toolStripSeparator2;
+        private ToolStripSeparator loopModeToolStripSeparator;
         private ToolStripButton loopCountModeToolStripButton;
 
         public event EventHandler PlayButtonPressed;
@@ -152,7 +152,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             this.pauseTestPlanToolStripButton = new ToolStripButton();
             this.stopTestPlanToolStripButton = new ToolStripButton();
             this.abortTestPlanToolStripButton = new ToolStripButton();
-            this.toolStripSeparator2 = new ToolStripSeparator();
+            this.loopModeToolStripSeparator = new ToolStripSeparator();
             this.loopCountModeToolStripButton = new ToolStripButton();
             
             this.Dock = DockStyle.None;
@@ -162,7 +162,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
                 this.pauseTestPlanToolStripButton,
                 this.stopTestPlanToolStripButton,
                 this.abortTestPlanToolStripButton,
-                this.toolStripSeparator2,
+                this.loopModeToolStripSeparator,
                 this.loopCountModeToolStripButton});
             this.Location = new Point(3, 25);
             this.Name = "runToolStrip";
@@ -222,10 +222,10 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             this.abortTestPlanToolStripButton.ToolTipText = "Stop test plan after current task";
             this.abortTestPlanToolStripButton.Click += new EventHandler(this.AbortTestPlanToolStripButton_Click);
             // 
-            // toolStripSeparator2
+            // loopModeToolStripSeparator
             // 
-            this.toolStripSeparator2.Name = "toolStripSeparator2";
-            this.toolStripSeparator2.Size = new Size(6, 25);
+            this.loopModeToolStripSeparator.Name = "toolStripSeparator2";
+            this.loopModeToolStripSeparator.Size = new Size(6, 25);
             // 
             // loopCountModeToolStripButton
             // 

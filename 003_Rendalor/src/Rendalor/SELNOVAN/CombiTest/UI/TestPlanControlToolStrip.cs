@@ -23,7 +23,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
         private ToolStripButton clearTestPlanToolStripButton;
 
         private ToolStripButton viewCatalogToolStripButton;
-        private ToolStripSeparator toolStripSeparator6;
+        private ToolStripSeparator catalogToolStripSeparator;
         /// <summary>
         /// The five events carry no data beyond the sender; subscribers tell commands apart only by
         /// which event fired.
@@ -109,7 +109,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             this.saveTestPlanToolStripButton = (new ToolStripButton());
             this.propertiesToolStripButton = (new ToolStripButton());
             this.clearTestPlanToolStripButton = (new ToolStripButton());
-            this.toolStripSeparator6 = new ToolStripSeparator();
+            this.catalogToolStripSeparator = new ToolStripSeparator();
             this.viewCatalogToolStripButton = (new ToolStripButton());
             
             // testPlanToolStrip
@@ -123,7 +123,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
                 this.saveTestPlanToolStripButton,
                 this.propertiesToolStripButton,
                 this.clearTestPlanToolStripButton,
-                this.toolStripSeparator6,
+                this.catalogToolStripSeparator,
                 this.viewCatalogToolStripButton});
 
             // Location, size and tab index suit a ToolStripContainer placement, given
@@ -178,11 +178,11 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             this.clearTestPlanToolStripButton.ToolTipText = "Clear test plan";
             this.clearTestPlanToolStripButton.Click += new System.EventHandler(this.ClearTestPlanToolStripButton_Click);
             // 
-            // toolStripSeparator6
+            // catalogToolStripSeparator
             // 
-            this.toolStripSeparator6.Name = "toolStripSeparator6";
+            this.catalogToolStripSeparator.Name = "toolStripSeparator6";
             // Separator height matches the strip height of 25.
-            this.toolStripSeparator6.Size = new System.Drawing.Size(6, 25);
+            this.catalogToolStripSeparator.Size = new System.Drawing.Size(6, 25);
             // 
             // viewCatalogToolStripButton
             // 
