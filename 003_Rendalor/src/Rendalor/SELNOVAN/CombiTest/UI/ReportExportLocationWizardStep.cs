@@ -293,7 +293,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             return true;
         }
 
-        private void FolderPathButton_Click(object sender, EventArgs e)
+        private void PathSelectButton_Click(object sender, EventArgs e)
         {
             switch (this.currentExportMethod)
             {
@@ -410,7 +410,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             this.pathSelectButton.Text = "...";
             this.pathSelectButton.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
             this.pathSelectButton.UseVisualStyleBackColor = true;
-            this.pathSelectButton.Click += new System.EventHandler(this.FolderPathButton_Click);
+            this.pathSelectButton.Click += new System.EventHandler(this.PathSelectButton_Click);
             // 
             // exportMethodComboBox
             // 

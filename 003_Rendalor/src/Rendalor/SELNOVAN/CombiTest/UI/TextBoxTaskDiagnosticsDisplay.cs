@@ -150,18 +150,18 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
 
         private void CopyNoFormattingToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string tempString;
+            string copiedText;
             if (string.IsNullOrEmpty(this.SelectedText))
             {
-                tempString = this.Text;
+                copiedText = this.Text;
             }
             else
             {
-                tempString = this.SelectedText;
+                copiedText = this.SelectedText;
             }
             // The control stores line breaks as bare LF characters; converting them to
             // Environment.NewLine gives CRLF on Windows so pasted text keeps its lines.
-            Clipboard.SetData(DataFormats.Text, tempString.Replace(Convert.ToChar(10).ToString(), Environment.NewLine));
+            Clipboard.SetData(DataFormats.Text, copiedText.Replace(Convert.ToChar(10).ToString(), Environment.NewLine));
         }
     }
 }
