@@ -224,7 +224,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             // 
             // loopModeToolStripSeparator
             // 
-            this.loopModeToolStripSeparator.Name = "toolStripSeparator2";
+            this.loopModeToolStripSeparator.Name = "loopModeToolStripSeparator";
             this.loopModeToolStripSeparator.Size = new Size(6, 25);
             // 
             // loopCountModeToolStripButton
@@ -232,7 +232,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             this.loopCountModeToolStripButton.BackColor = SystemColors.Control;
             this.loopCountModeToolStripButton.Image = global::Rendalor.SELNOVAN.CombiTest.UI.Properties.Resources.RepeatHS;
             this.loopCountModeToolStripButton.ImageTransparentColor = Color.Magenta;
-            this.loopCountModeToolStripButton.Name = "loopCountModeToolStripLabel";
+            this.loopCountModeToolStripButton.Name = "loopCountModeToolStripButton";
             this.loopCountModeToolStripButton.Size = new Size(88, 22);             
             this.loopCountModeToolStripButton.Text = "Mode: Single";
             this.loopCountModeToolStripButton.ToolTipText = "Configure the loop settings...";

@@ -180,7 +180,7 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             // 
             // catalogToolStripSeparator
             // 
-            this.catalogToolStripSeparator.Name = "toolStripSeparator6";
+            this.catalogToolStripSeparator.Name = "catalogToolStripSeparator";
             // Separator height matches the strip height of 25.
             this.catalogToolStripSeparator.Size = new System.Drawing.Size(6, 25);
             // 
