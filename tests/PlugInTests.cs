@@ -133,6 +133,16 @@ namespace CombiTest.Tests
             Assert.All(run.Progress, p => Assert.InRange(p, 0, 100));
         }
 
+        [Fact]
+        public void WaitForTimeDelayFormKeepsADigitTypedOverZero()
+        {
+            var form = new WaitForDelayTaskForm(new DelayConfig());
+
+            Find<NumericUpDown>(form, "secondsUpDown").Text = "7";
+
+            Assert.Equal(TimeSpan.FromMilliseconds(7500), form.Configuration.delayTimeSpan);
+        }
+
         [Theory]
         [InlineData("*OPC", "Service Request received, continuing...")]
         [InlineData("*CLS", "Service Request was not received.")]

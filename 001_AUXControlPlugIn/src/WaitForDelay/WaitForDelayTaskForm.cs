@@ -52,6 +52,13 @@ namespace AUXControlPlugIn.WaitForDelay
                 delay = TimeSpan.Zero;
             }
 
+            // Under Mono a NumericUpDown whose Value has not yet changed drops the first edit typed
+            // into it, so each field is first set to another number.
+            foreach (NumericUpDown upDown in new[] { this.hoursUpDown, this.minutesUpDown, this.secondsUpDown, this.millisecondsUpDown })
+            {
+                upDown.Value = 1;
+            }
+
             this.hoursUpDown.Value = Math.Min((decimal)Math.Floor(delay.TotalHours), this.hoursUpDown.Maximum);
             this.minutesUpDown.Value = delay.Minutes;
             this.secondsUpDown.Value = delay.Seconds;
