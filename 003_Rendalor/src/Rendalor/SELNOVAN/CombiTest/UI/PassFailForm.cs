@@ -48,6 +48,13 @@ namespace Rendalor.SELNOVAN.CombiTest.UI
             ResultType result = report.Result;
             Text = "Test Plan Result";
             resultLabel.Text = result == ResultType.Pass ? "PASS" : result == ResultType.Fail ? "FAIL" : result.ToString().ToUpper(CultureInfo.CurrentCulture);
+
+            // A longer word (INFORMATION, NOTEXECUTED) is drawn smaller, so that it shows whole.
+            while (TextRenderer.MeasureText(resultLabel.Text, resultLabel.Font).Width > resultLabel.Width)
+            {
+                resultLabel.Font = new Font(resultLabel.Font.FontFamily, resultLabel.Font.Size - 2F, FontStyle.Bold);
+            }
+
             resultLabel.BackColor = result == ResultType.Pass ? Color.Green : result == ResultType.Fail ? Color.Red : Color.Gray;
             planLabel.Text = report.PlanName + " (" + report.Date.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.CurrentCulture) + ")";
 
